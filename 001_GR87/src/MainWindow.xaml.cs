@@ -115,6 +115,11 @@ namespace GR87
 					Str_MaxPhase = sr.ReadLine();
 					MaximumPhaseAxis_TextBox.Text =	Str_MaxPhase;
 					Str_FlagPhase_ON = sr.ReadLine();
+					// Any text but STR_FLAG_PHASE_ON hides phase, as in Window1, so the box and
+					// the phase fields start off.
+					if ( STR_FLAG_PHASE_ON != Str_FlagPhase_ON ) {
+						Operation_Phase_Display();
+					}
 
 					sr.Close();
 				}

@@ -199,9 +199,11 @@ namespace GR87
             Window_Line_Descripston = new Window2();
             Window_Line_Descripston.Topmost = false;
             Window_Line_Descripston.Show();
-            // Clearing here also removes any per-file errors just added while plotting.
-            ListBox_POI.Items.Clear();
-            ListBox_POI.Items.Add("Completely successful.");
+            // Success is reported only when loading and plotting added no error.
+            if (0 == ListBox_POI.Items.Count)
+            {
+                ListBox_POI.Items.Add("Completely successful.");
+            }
         }
 
         // Changed size event
@@ -492,13 +494,13 @@ namespace GR87
                         ListBox_POI.Items.Add("Error :  Cannot get the data of  the frequency.");
                         return;
                     }
-                    if (!double.TryParse(strArray[1],  out Double_CurrentDB ))
+                    if (strArray.Length < 2 || !double.TryParse(strArray[1],  out Double_CurrentDB ))
                     {
                         sr.Close();
                         ListBox_POI.Items.Add("Error :  Cannot get the data of  the gain.");
                         return;
                     }
-                    if (!double.TryParse(strArray[2],  out Double_CurrentPhase))
+                    if (strArray.Length < 3 || !double.TryParse(strArray[2],  out Double_CurrentPhase))
                     {
                         sr.Close();
                         ListBox_POI.Items.Add("Error :  Cannot get the data of  the phase.");
@@ -1109,6 +1111,11 @@ namespace GR87
                 {
                     // Obtain rate of Log-scale,
                     Rate_LogFreq = Double_MinFreq * j * Math.Pow(10, LogFreq);
+                    // A range that rounds up to one more decade stops at the maximum.
+                    if (Rate_LogFreq > Double_MaxFreq)
+                    {
+                        break;
+                    }
 
                      // Convert frequency into log-scale of Axis in X-axis.
                     Get_Log_Axis_Of_Freq(ORIGINAL_X, Rate_LogFreq, Double_MinFreq, Double_MaxFreq, Int_Width_Axis, ref X_Val);
@@ -1148,13 +1155,12 @@ namespace GR87
             // Maximum Freqency.
 
             j = 10;
-            // Label for the right end is MinFreq * 10^Size_Of_LogFreq, placed at the axis end
-            // rather than by mapping; it equals MaxFreq only when the range is a whole number of
-            // decades. With 1 to 10000 Hz it reads "10E3".
+            // Label for the right end is MaxFreq, placed at the axis end rather than by mapping.
+            // With 1 to 10000 Hz it reads "10E3".
             Rate_LogFreq = j * Math.Pow(10, Size_Of_LogFreq - 1);
              
              ValStr = j.ToString();
-            ValStr = Trans_EngineeringExponent( Double_MinFreq * Rate_LogFreq, sender, e );
+            ValStr = Trans_EngineeringExponent( Double_MaxFreq, sender, e );
             Draw_Text(ValStr, ORIGINAL_X + Int_Width_Axis - ValStr.Length * SIZE_CHAR_NUM / 2 + 10, ORIGINAL_Y + Int_Height_Axis + SIZE_CHAR_NUM + 6 ,ValStr.Length * SIZE_CHAR_NUM, 22, 0, Brushes.Black);
 
             // Axis of Y

@@ -23,7 +23,7 @@ namespace GR87
 		/// Capacity of Array_Calc_FileName, which receives one path for each line counted in the
 		/// data file.
 		/// </summary>
-		private const int MAX_LIST_FILE_NUM = ( 512 );
+		private const int MAX_LIST_FILE_NUM = ( 1024 );
 		/// <summary>
 		/// This is the same name MainWindow writes. Both windows look for it in the current
 		/// directory, so they must share one working directory.

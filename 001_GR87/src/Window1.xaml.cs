@@ -1157,7 +1157,6 @@ namespace GR87
             j = 10;
             // Label for the right end is MaxFreq, placed at the axis end rather than by mapping.
             // With 1 to 10000 Hz it reads "10E3".
-            Rate_LogFreq = j * Math.Pow(10, Size_Of_LogFreq - 1);
              
              ValStr = j.ToString();
             ValStr = Trans_EngineeringExponent( Double_MaxFreq, sender, e );

@@ -81,8 +81,7 @@ namespace GR87
 				MinimumPhaseAxis_TextBox.Text =	Str_MinPhase;
 				MaximumPhaseAxis_TextBox.Text =	Str_MaxPhase;
 
-				int nRslt = ERROR_VAL;
-				nRslt = Write_Axis_Dtat_To_File( Str_Full_Path_Data_FileName, sender, e );
+				Write_Axis_Dtat_To_File( Str_Full_Path_Data_FileName, sender, e );
 				return;
 			}
 			FileStream fs = File.OpenRead( Str_Full_Path_Data_FileName );
@@ -139,8 +138,7 @@ namespace GR87
 				MaximumPhaseAxis_TextBox.Text =	Str_MaxPhase;
 				Str_FlagPhase_ON = STR_FLAG_PHASE_ON;
 
-				int nRslt = ERROR_VAL;
-				nRslt = Write_Axis_Dtat_To_File( Str_Full_Path_Data_FileName, sender, e );
+				Write_Axis_Dtat_To_File( Str_Full_Path_Data_FileName, sender, e );
 				return;
 			}
 		}
@@ -343,8 +341,7 @@ namespace GR87
 		/// </summary>
 		private void DropEvent_Input_ListBox(object sender, DragEventArgs e)
 		{
-			string[] files = new string[0];
-			files = (string[])e.Data.GetData(DataFormats.FileDrop, false);
+			string[] files = (string[])e.Data.GetData(DataFormats.FileDrop, false);
 
 			ListBox_Content.Items.Clear();
 
@@ -479,8 +476,7 @@ namespace GR87
 				ListBox_Content.Items.Add("Error : Not selected the index.");
 				return;
             }
-			int n = 0;
-			n = ListBox_InputFile.SelectedIndex;
+			int n = ListBox_InputFile.SelectedIndex;
 			// The top row cannot move up. The selection follows the moved item.
 			if (n != 0) {
 				var a = ListBox_InputFile.Items[n];
@@ -502,8 +498,7 @@ namespace GR87
 				ListBox_Content.Items.Add("Error : Not selected the index.");
 				return;
             }
-			int n = 0;
-			n = ListBox_InputFile.SelectedIndex;
+			int n = ListBox_InputFile.SelectedIndex;
 			// The last row cannot move down.
 			if ( (ListBox_InputFile.Items.Count - 1) > n )
 			{

@@ -722,8 +722,6 @@ namespace GR87
             using (StreamReader sr = new StreamReader(Str_Full_Path_Data_FileName))
             {
                 // Read the contents of the file. 
-                string strTmp = "";
-
                 Str_MinFreq = sr.ReadLine();
                 Str_MaxFreq = sr.ReadLine();
                 Str_MinDB = sr.ReadLine();
@@ -731,14 +729,10 @@ namespace GR87
                 Str_MinPhase = sr.ReadLine();
                 Str_MaxPhase = sr.ReadLine();
 
-                strTmp = sr.ReadLine();
-
-                Str_FlagPhase_ON = strTmp;
-
-                strTmp = sr.ReadLine();
+                Str_FlagPhase_ON = sr.ReadLine();
 
                 // A non-integer count aborts loading; the using block still disposes the reader.
-                if (!int.TryParse(strTmp, out CountListNum))
+                if (!int.TryParse(sr.ReadLine(), out CountListNum))
                 {
                     // Error counter
                     return ERROR_VAL;
@@ -781,8 +775,8 @@ namespace GR87
             int Pos,
             Brush color)
         {
-            // The ContentControl fixes the box at x1, y1 with the given size. Pos 0 aligns left, 1
-            // aligns right, any other value keeps the default.
+            // The ContentControl fixes the box at x1, y1 with the given size. TEXT_POS_LEFT aligns left,
+            // TEXT_POS_RIGHT aligns right, any other value keeps the default.
             ContentControl back;
             back = new ContentControl();
 
@@ -1046,10 +1040,10 @@ namespace GR87
             {
                 LengthDB_Str = Int_Length_String;
             }
-            // y = 168 is ORIGINAL_Y minus ADJUST_CENTER_NUM, centring the 22 px label on the top
+            // y = ORIGINAL_Y - ADJUST_CENTER_NUM centres the 22 px label on the top
             // edge. The box is 16 px per character and right-aligned, ending 5 px left of the
             // axis.
-            Draw_Text(strVal, ORIGINAL_X - SIZE_CHAR_NUM * Int_Length_String - 5 , 168, SIZE_CHAR_NUM * Int_Length_String, 22, 1, Brushes.Black);
+            Draw_Text(strVal, ORIGINAL_X - SIZE_CHAR_NUM * Int_Length_String - 5 , ORIGINAL_Y - ADJUST_CENTER_NUM, SIZE_CHAR_NUM * Int_Length_String, 22, TEXT_POS_RIGHT, Brushes.Black);
 
             // Draw spped-Axis.
             Draw_Line(ORIGINAL_X + Int_Width_Axis, ORIGINAL_Y, ORIGINAL_X + Int_Width_Axis, ORIGINAL_Y + Int_Height_Axis, 1, Brushes.Black);
@@ -1060,7 +1054,7 @@ namespace GR87
 
              if( Flag_ON_DisplayPhase )
              {
-                 Draw_Text(strVal, ORIGINAL_X + Int_Width_Axis + 5, 168, SIZE_CHAR_NUM *Int_Length_String, 22, 0, Brushes.Black);
+                 Draw_Text(strVal, ORIGINAL_X + Int_Width_Axis + 5, ORIGINAL_Y - ADJUST_CENTER_NUM, SIZE_CHAR_NUM *Int_Length_String, 22, TEXT_POS_LEFT, Brushes.Black);
              }
  
              // X-axis
@@ -1076,7 +1070,7 @@ namespace GR87
                 LengthDB_Str = Int_Length_String;
             }
              Draw_Text(strVal, ORIGINAL_X - SIZE_CHAR_NUM * Int_Length_String - 5, ORIGINAL_Y + Int_Height_Axis - ADJUST_CENTER_NUM, 
-                 SIZE_CHAR_NUM * Int_Length_String, 22,  1, Brushes.Black);
+                 SIZE_CHAR_NUM * Int_Length_String, 22, TEXT_POS_RIGHT, Brushes.Black);
 
                 //Phase
             strVal=Double_MinPhase.ToString("0.0");
@@ -1090,7 +1084,7 @@ namespace GR87
 
             if (true == Flag_ON_DisplayPhase)
             {
-                Draw_Text(strVal, ORIGINAL_X + Int_Width_Axis + 5, ORIGINAL_Y + Int_Height_Axis - ADJUST_CENTER_NUM, SIZE_CHAR_NUM * Int_Length_String, 22, 0, Brushes.Black);
+                Draw_Text(strVal, ORIGINAL_X + Int_Width_Axis + 5, ORIGINAL_Y + Int_Height_Axis - ADJUST_CENTER_NUM, SIZE_CHAR_NUM * Int_Length_String, 22, TEXT_POS_LEFT, Brushes.Black);
             }
 
           // Obtain rate of log-scale of X- axis.
@@ -1140,7 +1134,7 @@ namespace GR87
                         if (IsEven(j))
                         {
 
-                            Draw_Text(ValStr, X_Val - 5, ORIGINAL_Y + Int_Height_Axis + 1, ValStr.Length * SIZE_CHAR_NUM , 22, 0, Brushes.Black);
+                            Draw_Text(ValStr, X_Val - 5, ORIGINAL_Y + Int_Height_Axis + 1, ValStr.Length * SIZE_CHAR_NUM , 22, TEXT_POS_LEFT, Brushes.Black);
                         }
                     }
                     else
@@ -1148,19 +1142,16 @@ namespace GR87
 
                          ValStr = Trans_EngineeringExponent( Rate_LogFreq, sender, e );
 
-                         Draw_Text(ValStr, X_Val - ValStr.Length * SIZE_CHAR_NUM / 2 + 4, ORIGINAL_Y + Int_Height_Axis + SIZE_CHAR_NUM + 6 , ValStr.Length * SIZE_CHAR_NUM, 22, 0, Brushes.Black);
+                         Draw_Text(ValStr, X_Val - ValStr.Length * SIZE_CHAR_NUM / 2 + 4, ORIGINAL_Y + Int_Height_Axis + SIZE_CHAR_NUM + 6 , ValStr.Length * SIZE_CHAR_NUM, 22, TEXT_POS_LEFT, Brushes.Black);
                     }
                 }
             }
             // Maximum Freqency.
 
-            j = 10;
             // Label for the right end is MaxFreq, placed at the axis end rather than by mapping.
             // With 1 to 10000 Hz it reads "10E3".
-             
-             ValStr = j.ToString();
             ValStr = Trans_EngineeringExponent( Double_MaxFreq, sender, e );
-            Draw_Text(ValStr, ORIGINAL_X + Int_Width_Axis - ValStr.Length * SIZE_CHAR_NUM / 2 + 10, ORIGINAL_Y + Int_Height_Axis + SIZE_CHAR_NUM + 6 ,ValStr.Length * SIZE_CHAR_NUM, 22, 0, Brushes.Black);
+            Draw_Text(ValStr, ORIGINAL_X + Int_Width_Axis - ValStr.Length * SIZE_CHAR_NUM / 2 + 10, ORIGINAL_Y + Int_Height_Axis + SIZE_CHAR_NUM + 6 ,ValStr.Length * SIZE_CHAR_NUM, 22, TEXT_POS_LEFT, Brushes.Black);
 
             // Axis of Y
             double Rate_CanvasAxisY = Candidate_Axis_Height / 10.0;
@@ -1183,7 +1174,7 @@ namespace GR87
 
                 if (true == Flag_ON_DisplayPhase)
                 {
-                    Draw_Text(strVal, ORIGINAL_X + Int_Width_Axis + 5, ORIGINAL_Y + Y_Val - ADJUST_CENTER_NUM, Int_Length_String * SIZE_CHAR_NUM, 22, 0, Brushes.Black);
+                    Draw_Text(strVal, ORIGINAL_X + Int_Width_Axis + 5, ORIGINAL_Y + Y_Val - ADJUST_CENTER_NUM, Int_Length_String * SIZE_CHAR_NUM, 22, TEXT_POS_LEFT, Brushes.Black);
                 }
 
                 if (LengthPhase_Str < Int_Length_String)
@@ -1195,7 +1186,7 @@ namespace GR87
 
                 Int_Length_String = strVal.Length;
 
-                Draw_Text(strVal, ORIGINAL_X - SIZE_CHAR_NUM * Int_Length_String - 5, ORIGINAL_Y + Y_Val - ADJUST_CENTER_NUM, SIZE_CHAR_NUM * Int_Length_String, 22, 1, Brushes.Black);
+                Draw_Text(strVal, ORIGINAL_X - SIZE_CHAR_NUM * Int_Length_String - 5, ORIGINAL_Y + Y_Val - ADJUST_CENTER_NUM, SIZE_CHAR_NUM * Int_Length_String, 22, TEXT_POS_RIGHT, Brushes.Black);
 
                 if (LengthDB_Str < Int_Length_String)
                 {
@@ -1208,7 +1199,7 @@ namespace GR87
             strVal = "Frequency [Hz]";
             Int_Length_String = strVal.Length;
  
-            Draw_Text(strVal, ORIGINAL_X + Int_Width_Axis/2 - Int_Length_String * SIZE_CHAR_NUM / 2 + 80, ORIGINAL_Y + (Int_Height_Axis + 32) + SIZE_CHAR_NUM, Int_Length_String * SIZE_CHAR_NUM, 22, 0, Brushes.Black);
+            Draw_Text(strVal, ORIGINAL_X + Int_Width_Axis/2 - Int_Length_String * SIZE_CHAR_NUM / 2 + 80, ORIGINAL_Y + (Int_Height_Axis + 32) + SIZE_CHAR_NUM, Int_Length_String * SIZE_CHAR_NUM, 22, TEXT_POS_LEFT, Brushes.Black);
 
             // Display vertical letters when Axis is Y .
             // Gain.
@@ -1216,7 +1207,7 @@ namespace GR87
             Int_Length_String = strVal.Length;
             // Moves left by 12 px per character of the widest gain label so the title clears the
             // tick labels.
-            Draw_Render_Text(strVal, ORIGINAL_X - ADJUST_CENTER_NUM * LengthDB_Str - 5 - ADJUST_CENTER_NUM, ORIGINAL_Y + Int_Height_Axis / 2 + (int)(SIZE_CHAR_NUM*Int_Length_String/ 2) - 32, SIZE_CHAR_NUM *Int_Length_String, 22, 0, Brushes.Black);
+            Draw_Render_Text(strVal, ORIGINAL_X - ADJUST_CENTER_NUM * LengthDB_Str - 5 - ADJUST_CENTER_NUM, ORIGINAL_Y + Int_Height_Axis / 2 + SIZE_CHAR_NUM*Int_Length_String/ 2 - 32, SIZE_CHAR_NUM *Int_Length_String, 22, TEXT_POS_LEFT, Brushes.Black);
 
 
              // Phase
@@ -1227,7 +1218,7 @@ namespace GR87
             {
                   // Moves right by 10 px per character of the widest phase label so the title
                   // clears the tick labels.
-                  Draw_Render_Text(strVal, ORIGINAL_X + Int_Width_Axis + 10 * LengthPhase_Str + 4, ORIGINAL_Y + Int_Height_Axis / 2 + (int)(SIZE_CHAR_NUM * Int_Length_String / 2) - 48, SIZE_CHAR_NUM * Int_Length_String, 21, 0, Brushes.Black);
+                  Draw_Render_Text(strVal, ORIGINAL_X + Int_Width_Axis + 10 * LengthPhase_Str + 4, ORIGINAL_Y + Int_Height_Axis / 2 + SIZE_CHAR_NUM * Int_Length_String / 2 - 48, SIZE_CHAR_NUM * Int_Length_String, 21, TEXT_POS_LEFT, Brushes.Black);
              }
           }
     }

@@ -43,7 +43,7 @@ namespace GR87
 		/// Starts true to match the XAML, where the ticked box is visible and the empty one hidden.
 		/// </summary>
 		public bool Flag_ON_DisplayPhase = true;
-		public string Str_FlagPhase_ON = STR_FLAG_PHASE_ON;
+		public string Str_FlagPhase = STR_FLAG_PHASE_ON;
 
 		public MainWindow()
 		{
@@ -56,7 +56,7 @@ namespace GR87
 		private void Loaded_GR87_Flame( object sender, RoutedEventArgs e)
 		{
 			// Reset here, then replaced by the flag line when the data file has content.
-			Str_FlagPhase_ON = STR_FLAG_PHASE_ON;
+			Str_FlagPhase = STR_FLAG_PHASE_ON;
 
 			string Str_Path = Directory.GetCurrentDirectory();
 			Str_Full_Path_Data_FileName = Str_Path + "\\" + FILE_NAME_DATA;
@@ -72,7 +72,7 @@ namespace GR87
 				Str_MaxDB =		"10";		
 				Str_MinPhase =	"-120";		
 				Str_MaxPhase =	"1080";	
-				Str_FlagPhase_ON = STR_FLAG_PHASE_ON;
+				Str_FlagPhase = STR_FLAG_PHASE_ON;
 				
 				MinimumFreq_TextBox.Text =		Str_MinFreq;
 				MaximumFreq_TextBox.Text =		Str_MaxFreq;
@@ -113,10 +113,10 @@ namespace GR87
 					MinimumPhaseAxis_TextBox.Text = Str_MinPhase;
 					Str_MaxPhase = sr.ReadLine();
 					MaximumPhaseAxis_TextBox.Text =	Str_MaxPhase;
-					Str_FlagPhase_ON = sr.ReadLine();
+					Str_FlagPhase = sr.ReadLine();
 					// Any text but STR_FLAG_PHASE_ON hides phase, as in Window1, so the box and
 					// the phase fields start off.
-					if ( STR_FLAG_PHASE_ON != Str_FlagPhase_ON ) {
+					if ( STR_FLAG_PHASE_ON != Str_FlagPhase ) {
 						Operation_Phase_Display();
 					}
 
@@ -136,7 +136,7 @@ namespace GR87
 				MaximumAmpAxis_TextBox.Text =	Str_MaxDB;
 				MinimumPhaseAxis_TextBox.Text =	Str_MinPhase;
 				MaximumPhaseAxis_TextBox.Text =	Str_MaxPhase;
-				Str_FlagPhase_ON = STR_FLAG_PHASE_ON;
+				Str_FlagPhase = STR_FLAG_PHASE_ON;
 
 				Write_Axis_Dtat_To_File( Str_Full_Path_Data_FileName, sender, e );
 				return;
@@ -163,7 +163,7 @@ namespace GR87
 				sw2.WriteLine( Str_MaxDB );
 				sw2.WriteLine( Str_MinPhase );
 				sw2.WriteLine( Str_MaxPhase );
-				sw2.WriteLine( Str_FlagPhase_ON );
+				sw2.WriteLine( Str_FlagPhase );
 				// With no input files only the settings are written and ERROR_VAL is returned, so
 				// Execute never goes on with an empty list.
 				if ( 0 != ListBox_InputFile.Items.Count ) {
@@ -439,7 +439,7 @@ namespace GR87
 				MinDeg_Lable.Visibility = Visibility.Hidden;
 				MaxDeg_Lable.Visibility = Visibility.Hidden;
 				Flag_ON_DisplayPhase = false;
-				Str_FlagPhase_ON = STR_FLAG_PHASE_OFF;
+				Str_FlagPhase = STR_FLAG_PHASE_OFF;
 				return;
             }
 			Canvas_CheckButton_OFF.Visibility = Visibility.Hidden;
@@ -452,7 +452,7 @@ namespace GR87
 			MinDeg_Lable.Visibility = Visibility.Visible;
 			MaxDeg_Lable.Visibility = Visibility.Visible;
 			Flag_ON_DisplayPhase = true;
-			Str_FlagPhase_ON = STR_FLAG_PHASE_ON;
+			Str_FlagPhase = STR_FLAG_PHASE_ON;
 		}
 
 

@@ -80,7 +80,7 @@ namespace GR87
         /// </summary>
         const string STR_FLAG_PHASE_ON = "STR_FLAG_PHASE_TRUE";
         const string STR_FLAG_PHASE_OFF = "STR_FLAG_PHASE_FALSE";
-        public string Str_FlagPhase_ON = STR_FLAG_PHASE_ON;
+        public string Str_FlagPhase = STR_FLAG_PHASE_ON;
         public bool Flag_ON_DisplayPhase = true;
 
         // Expanded ratio on X-axis
@@ -127,7 +127,7 @@ namespace GR87
         /// True while the readouts follow the mouse; a click freezes them and the next click
         /// releases them.
         /// </summary>
-        public bool Flag_MouseDown = true;
+        public bool Flag_Follow_Mouse = true;
         /// <summary>
         /// Filled in the Loaded handler; Catch_Calc_Data_And_Plot keeps every index below
         /// MAX_COLLOR_NUM.
@@ -180,7 +180,7 @@ namespace GR87
                 return;
             }
 
-            if (STR_FLAG_PHASE_ON == Str_FlagPhase_ON)
+            if (STR_FLAG_PHASE_ON == Str_FlagPhase)
             {
                 Flag_ON_DisplayPhase = true;
             }
@@ -232,7 +232,7 @@ namespace GR87
             double tmpDoubleVal = 0;
 
             // While frozen, only MouseDown_Event updates the readouts.
-            if (false == Flag_MouseDown)
+            if (false == Flag_Follow_Mouse)
             {
                 return;
             }
@@ -385,9 +385,9 @@ namespace GR87
  
             // The readouts above are updated first, so the click that freezes them records its own
             // position. MouseDown fires for any button, so any button toggles the mode.
-            if (Flag_MouseDown == true)
+            if (Flag_Follow_Mouse == true)
             {
-                Flag_MouseDown = false;
+                Flag_Follow_Mouse = false;
  
 
                 ListBox_POI.Items.Clear();
@@ -395,7 +395,7 @@ namespace GR87
             }
             else
             {
-                Flag_MouseDown = true;
+                Flag_Follow_Mouse = true;
 
                 ListBox_POI.Items.Clear();
                 ListBox_POI.Items.Add("Cursor coordinates are Not Fixed mode");
@@ -729,7 +729,7 @@ namespace GR87
                 Str_MinPhase = sr.ReadLine();
                 Str_MaxPhase = sr.ReadLine();
 
-                Str_FlagPhase_ON = sr.ReadLine();
+                Str_FlagPhase = sr.ReadLine();
 
                 // A non-integer count aborts loading; the using block still disposes the reader.
                 if (!int.TryParse(sr.ReadLine(), out CountListNum))

@@ -160,8 +160,7 @@ namespace GR87
 			if ( false == File.Exists( Str_Full_Path_Data_FileName ) ) {
 				return ERROR_VAL;
 			}
-			StreamReader sr = new System.IO.StreamReader(Str_Full_Path_Data_FileName);
-			try
+			using ( StreamReader sr = new System.IO.StreamReader(Str_Full_Path_Data_FileName) )
 			{
 				Str_MinFreq =		sr.ReadLine();
 				Str_MaxFreq =		sr.ReadLine();
@@ -171,7 +170,7 @@ namespace GR87
 				Str_MaxPhase =		sr.ReadLine();
 				// The phase flag is read only to advance to the count line. This window does not
 				// use it.
-				string StrFlagPhase = sr.ReadLine();
+				sr.ReadLine();
 				// A missing or non-numeric count line returns ERROR_VAL after the axis strings are
 				// already overwritten.
 				if ( false == Int32.TryParse(sr.ReadLine(), out CountListNum) ) {
@@ -181,11 +180,6 @@ namespace GR87
 					Array_Calc_FileName[n] = sr.ReadLine();
 				}
 				sr.Close();
-			}
-			finally
-			{
-				if (sr != null)
-					sr.Dispose();
 			}
 			return (0);
 		}
